@@ -4,7 +4,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
-using Utilities;
 
 /// <summary>
 /// Patrols along x at the locked z, chases within sightRange and punches within attackRange; acts
