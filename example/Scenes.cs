@@ -62,9 +62,10 @@ public static class Scenes
     static void Audio(string song)
     {
         GameObject audio = Make("AudioManager");
-        AudioSource[] bgm = { audio.AddComponent<AudioSource>(), audio.AddComponent<AudioSource>() };
+        AudioSource Source(string name) => Make(name, audio.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+        AudioSource[] bgm = { Source("BGM A"), Source("BGM B") };
         audio.AddComponent<AudioManager>()
-            .Set("_sfxAudioSource", audio.AddComponent<AudioSource>())
+            .Set("_sfxAudioSource", Source("SFX"))
             .Set("_bgmAudioSource", bgm)
             .Set("_sfxAudioClips", Clips(typeof(GlobalConfig.SFX).GetFields().Select(f => (string)f.GetValue(null)), 1))
             .Set("_bgmAudioClips", Clips(Songs, 10));
@@ -131,7 +132,7 @@ public static class Scenes
 
         Make("DialogueDirector").AddComponent<DialogueDirector>().Set("dialogues", new List<DialogueElement>
         {
-            Line("Guide", "You made it to the docks. Walk with the arrows.", true),
+            Line("Guide", "You made it to the docks. Use the arrow keys.", true),
             Line("Guide", "Z punches, X shoots.", true),
             Line("Guide", "Clear the pier."),
             Line("Sign", "Harbor this way."),

@@ -81,6 +81,7 @@ public class ButtonBehavior : MonoBehaviour, IPointerEnterHandler, ISelectHandle
                 {
                     i = 0;
                 }
+                AudioManager.Instance.PlayOverrideBGM(bgm[i]);
                 break;
             default:
                 break;

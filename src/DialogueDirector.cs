@@ -152,6 +152,7 @@ public class DialogueDirector : MonoBehaviour
         {
             activeDialogue = dialogues[dialogueIndex];
             dialogueIndex += 1;
+            isDialogueDone = false;
             GameManager.Instance.UIManager.ShowDialogue(activeDialogue.Headshot, activeDialogue.Title, activeDialogue.Content);
         }
         else

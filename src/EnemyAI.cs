@@ -139,6 +139,8 @@ public class EnemyAI : MonoBehaviour
             playDeathSequence = true;
         }
 
+        HandleWalking();
+
         playerInSightRange = Physics.CheckSphere(transform.position, sightRange, whatIsPlayer);
         playerInAttackRange = Physics.CheckSphere(transform.position, attackRange, whatIsPlayer);
         // A sphere one unit wider than attackRange stops the run animation just before attack

@@ -45,6 +45,7 @@ public class GameManager : MonoBehaviour
     public bool DisallowPause;
     GameState? PrepauseGameState;
     public bool onLevelEnd;
+    bool isReturning;
     void Start()
     {
         CurrentGameState = GameState.Gameplay;
@@ -58,10 +59,10 @@ public class GameManager : MonoBehaviour
         if(onLevelEnd)
         {
             if (CurrentGameState == GameState.Dialogue) return;
-            if (SceneManager.GetActiveScene().buildIndex != 0)
+            if (SceneManager.GetActiveScene().buildIndex != 0 && !isReturning)
             {
-                // This runs every frame while the flag is set, so several LoadScene coroutines can
-                // start before the scene changes.
+                // Started once; Replay then loads the title and destroys this manager.
+                isReturning = true;
                 StartCoroutine(LoadScene());
             }          
             return;
@@ -74,7 +75,7 @@ public class GameManager : MonoBehaviour
         AudioManager.Instance.PlaySFX(GlobalConfig.SFX.click);
         Instance.UIManager.SceneFadeIn();
         yield return new WaitForSeconds(0.5f);
-        SceneManager.LoadScene(0);
+        Replay();
     }
     void CheckEnemies()
     {

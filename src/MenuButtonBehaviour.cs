@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Plays a click sound and then runs the action picked by the behavior field; the listener is only
 /// added in Start, so clicks before then do nothing.
 /// </summary>
-public class MenuButtonBehaviour : MonoBehaviour
+public class MenuButtonBehaviour : MonoBehaviour, IPointerEnterHandler
 {
     [SerializeField] private MainMenuButtons behavior;
     [SerializeField] private GameObject targetObject;

@@ -95,7 +95,7 @@ public class PlayerCombat : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        SceneManager.LoadScene(0);
+        GameManager.Instance.Replay();
 
     }
     void HandleHealth()
@@ -151,7 +151,8 @@ public class PlayerCombat : MonoBehaviour
 
         void HandleXAttack()
     {
-        // Whenever bullets remain, this takes one every frame.
+        // One bullet is taken in the frame X is pressed, while any remain.
+        if (!Input.GetKeyDown(KeyCode.X)) return;
         if (pd.CurrentBullets <= 0)  return;
 
         pd.CurrentBullets--;

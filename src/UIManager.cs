@@ -184,9 +184,8 @@ public class UIManager : MonoBehaviour
 
         dialogueContainer.GetComponent<CanvasGroup>().DOFade(1, 0.3f);
         cam.DOFieldOfView(40, 0.5f).SetEase(Ease.OutQuint);
-        // Typing lasts content.Length / 30 in integer seconds, so 45 characters give 1 s and
-        // anything under 30 characters shows at once.
-        DOTween.To(()=> displayText, x=>displayText = x, content, content.Length / 30).SetEase(Ease.Linear).OnUpdate(()=>
+        // Typing runs at 30 characters a second, so 45 characters take 1.5 s.
+        DOTween.To(()=> displayText, x=>displayText = x, content, content.Length / 30f).SetEase(Ease.Linear).OnUpdate(()=>
             {
 
                 // Called every tween update, but PlayTypeSFX lets through at most one sound per

@@ -12,6 +12,7 @@ public class UIPanelComponent : MonoBehaviour, IUserInterfacable
 
     public bool CloseUI()
     {
+        gameObject.SetActive(false);
         return true;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,13 +23,32 @@ public abstract class GameTest : IDisposable
     protected static void Play()
     {
         Host.Press(KeyCode.Space);
-        for (int line = 0; line < 3; line++)
+        Host.Wait(1);
+        ReadDialogue();
+    }
+
+    /// <summary>Lets each line type out and closes it with Return until the game is back in Gameplay.</summary>
+    protected static void ReadDialogue()
+    {
+        while (Game.CurrentGameState == GameState.Dialogue)
         {
             Host.Wait(2);
             Host.Press(KeyCode.Return);
         }
         Host.Wait(0.5f);
         Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
+        Host.Played.Clear();
+    }
+
+    /// <summary>What the action printed.</summary>
+    protected static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 
     /// <summary>Takes the names played so far and clears them.</summary>

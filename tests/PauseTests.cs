@@ -1,4 +1,7 @@
+using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class PauseTests : GameTest
@@ -13,12 +16,7 @@ public class PauseTests : GameTest
         Assert.Equal(GameState.Dialogue, Game.CurrentGameState);
         Assert.Equal(0, Game.UIManager.CountActivePanels());
 
-        Host.Wait(1);
-        for (int line = 0; line < 3; line++)
-        {
-            Host.Press(KeyCode.Return);
-            Host.Wait(2);
-        }
+        ReadDialogue();
         Host.Press(KeyCode.Escape);
         Assert.Equal(GameState.Paused, Game.CurrentGameState);
         Assert.NotNull(Host.Find("PauseMenu"));
@@ -31,5 +29,76 @@ public class PauseTests : GameTest
         Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
         Assert.Null(Host.Find("PauseMenu"));
         Assert.True(Find<PlayerController>("Player").enabled);
+    }
+
+    [Fact]
+    public void EscapeClosesAnOpenPanelFirstAndNothingWhenPauseIsDisallowed()
+    {
+        Play();
+        Game.UIManager.InstantiatePanel("Panels/SettingsMenu");
+        Host.Press(KeyCode.Escape);
+        Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
+        Assert.Equal(0, Game.UIManager.CountActivePanels());
+
+        Game.DisallowPause = true;
+        Host.Press(KeyCode.Escape);
+        Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
+    }
+
+    [Fact]
+    public void PauseMenuButtonsSwapPanelsResumeAndExit()
+    {
+        Play();
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Host.Event("hover", "Resume");
+        Host.Wait(0.3f);
+        Assert.Equal(new Vector2(170, 68), Find<RectTransform>("Resume").sizeDelta);
+        Assert.Equal(25, Find<RectTransform>("Resume").GetComponentInChildren<TextMeshProUGUI>().fontSize);
+        Host.Event("leave", "Resume");
+        Host.Wait(0.3f);
+        Assert.Equal(new Vector2(100, 40), Find<RectTransform>("Resume").sizeDelta);
+
+        Host.Event("click", "Settings");
+        Assert.Null(Host.Find("PauseMenu"));
+        Host.Event("click", "Back");
+        Assert.Null(Host.Find("SettingsMenu"));
+        Host.Event("click", "Resume");
+        Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
+        Assert.Equal(0, Game.UIManager.CountActivePanels());
+        Assert.Equal(new[] { "hover", "click", "click", "click" }, Played());
+
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        GameManager old = Game;
+        Host.Event("click", "Exit");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(old == null);
+    }
+
+    [Fact]
+    public void NextSongPlaysTheNextSongWrappingFromTheLast()
+    {
+        Play();
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Host.Event("click", "NextSong");
+        Assert.Equal("Storm", AudioManager.Instance.GetCurrentBGMClipName());
+        Host.Event("click", "NextSong");
+        Assert.Equal("Faith", AudioManager.Instance.GetCurrentBGMClipName());
+    }
+
+    [Fact]
+    public void ADisabledButtonStaysGrayAndDoesNothing()
+    {
+        ((GameObject)Resources.Load("Panels/PauseMenu")).GetComponentInChildren<ButtonBehavior>().Set("disabled", true);
+        Play();
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+        Host.Event("hover", "Resume");
+        Host.Event("click", "Resume");
+        Assert.Equal(GameState.Paused, Game.CurrentGameState);
+        Assert.Equal(Color.gray, Find<RectTransform>("Resume").GetComponentInChildren<TextMeshProUGUI>().color);
+        Assert.Empty(Played());
     }
 }
