@@ -25,6 +25,7 @@ public abstract class GameTest : IDisposable
         Host.Press(KeyCode.Space);
         Host.Wait(1);
         ReadDialogue();
+        Host.Played.Clear();
     }
 
     /// <summary>Lets each line type out and closes it with Return until the game is back in Gameplay.</summary>
@@ -37,7 +38,6 @@ public abstract class GameTest : IDisposable
         }
         Host.Wait(0.5f);
         Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
-        Host.Played.Clear();
     }
 
     /// <summary>What the action printed.</summary>

@@ -102,7 +102,8 @@ namespace UnityEngine
         public bool applyRootMotion;
         /// <summary>The controller asset, given by the host: trigger to the state it starts and that state's length.</summary>
         public Dictionary<string, (string state, float length)> states = new Dictionary<string, (string, float)>();
-        public string lastTrigger;
+        /// <summary>Every trigger set, in order.</summary>
+        public List<string> triggers = new List<string>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state = "";
         float stateTimeLeft;
@@ -112,7 +113,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
+            triggers.Add(name);
             if (states.TryGetValue(name, out var next)) (state, stateTimeLeft) = next;
         }
 
@@ -124,7 +125,7 @@ namespace UnityEngine
         }
 
         public override string ToString() =>
-            $"Animator{(enabled ? "" : " off")} state '{state}' trigger {lastTrigger} {string.Join(" ", bools.Where(b => b.Value).Select(b => b.Key))}";
+            $"Animator{(enabled ? "" : " off")} state '{state}' trigger {triggers.LastOrDefault()} {string.Join(" ", bools.Where(b => b.Value).Select(b => b.Key))}";
     }
 
     public struct AnimatorStateInfo
