@@ -30,10 +30,13 @@ public class DialogueTests : GameTest
         Assert.Equal(1, Find<Image>("ContinueIndicator").color.a);
         Assert.Contains("TextDialogue", Played());
 
+        // The second press comes while the chained line types, and is ignored.
         Host.Press(KeyCode.Return);
         Host.Press(KeyCode.Return);
         Host.Wait(1);
         Assert.Equal("Z punches, X shoots.", Text);
+        Host.Press(KeyCode.Return);
+        Assert.Equal(GameState.Dialogue, Game.CurrentGameState);
 
         ReadDialogue();
         Assert.Null(Host.Find("DialogueBox"));

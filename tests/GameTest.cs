@@ -31,7 +31,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Lets each line type out and closes it with Return until the game is back in Gameplay.</summary>
     protected static void ReadDialogue()
     {
-        while (Game.CurrentGameState == GameState.Dialogue)
+        for (int line = 0; line < 10 && Game.CurrentGameState == GameState.Dialogue; line++)
         {
             Host.Wait(2);
             Host.Press(KeyCode.Return);
