@@ -89,11 +89,11 @@ namespace DG.Tweening
 
         internal static float Lerp(float from, float to, float t) => from + (to - from) * t;
 
-        public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            float from = getter();
-            return Add(duration, t => setter(Lerp(from, endValue, t)));
-        }
+        internal static Tween Float(float from, float endValue, float duration, Action<float> setter, UnityEngine.Object target = null) =>
+            Add(duration, t => setter(Lerp(from, endValue, t)), target);
+
+        public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
+            Float(getter(), endValue, duration, value => setter(value));
 
         /// <summary>Reveals the end text from its start, writing over the start text.</summary>
         public static Tween To(DOGetter<string> getter, DOSetter<string> setter, string endValue, float duration)
@@ -109,16 +109,8 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tween DOMoveY(this Transform target, float endValue, float duration)
-        {
-            float from = target.position.y;
-            return DOTween.Add(duration, t =>
-            {
-                Vector3 position = target.position;
-                position.y = DOTween.Lerp(from, endValue, t);
-                target.position = position;
-            }, target);
-        }
+        public static Tween DOMoveY(this Transform target, float endValue, float duration) =>
+            DOTween.Float(target.position.y, endValue, duration, y => target.position = new Vector3(target.position.x, y, target.position.z), target);
 
         public static Tween DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
         {
@@ -141,29 +133,17 @@ namespace DG.Tweening
             return DOTween.Add(duration, t => target.color = Color.Lerp(from, endValue, t), target);
         }
 
-        public static Tween DOFontSize(this TextMeshProUGUI target, float endValue, float duration)
-        {
-            float from = target.fontSize;
-            return DOTween.Add(duration, t => target.fontSize = DOTween.Lerp(from, endValue, t), target);
-        }
+        public static Tween DOFontSize(this TextMeshProUGUI target, float endValue, float duration) =>
+            DOTween.Float(target.fontSize, endValue, duration, value => target.fontSize = value, target);
 
-        public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            float from = target.alpha;
-            return DOTween.Add(duration, t => target.alpha = DOTween.Lerp(from, endValue, t), target);
-        }
+        public static Tween DOFade(this CanvasGroup target, float endValue, float duration) =>
+            DOTween.Float(target.alpha, endValue, duration, value => target.alpha = value, target);
 
-        public static Tween DOValue(this Slider target, float endValue, float duration)
-        {
-            float from = target.value;
-            return DOTween.Add(duration, t => target.value = DOTween.Lerp(from, endValue, t), target);
-        }
+        public static Tween DOValue(this Slider target, float endValue, float duration) =>
+            DOTween.Float(target.value, endValue, duration, value => target.value = value, target);
 
-        public static Tween DOFieldOfView(this Camera target, float endValue, float duration)
-        {
-            float from = target.fieldOfView;
-            return DOTween.Add(duration, t => target.fieldOfView = DOTween.Lerp(from, endValue, t), target);
-        }
+        public static Tween DOFieldOfView(this Camera target, float endValue, float duration) =>
+            DOTween.Float(target.fieldOfView, endValue, duration, value => target.fieldOfView = value, target);
     }
 }
 

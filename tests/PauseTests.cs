@@ -6,6 +6,13 @@ using Xunit;
 
 public class PauseTests : GameTest
 {
+    /// <summary>Opens the pause menu and lets its buttons start.</summary>
+    static void Pause()
+    {
+        Host.Press(KeyCode.Escape);
+        Host.Frame();
+    }
+
     [Fact]
     public void EscapePausesAndResumesButNotInDialogue()
     {
@@ -49,8 +56,7 @@ public class PauseTests : GameTest
     public void PauseMenuButtonsSwapPanelsResumeAndExit()
     {
         Play();
-        Host.Press(KeyCode.Escape);
-        Host.Frame();
+        Pause();
         Host.Event("hover", "Resume");
         Host.Wait(0.3f);
         Assert.Equal(new Vector2(170, 68), Find<RectTransform>("Resume").sizeDelta);
@@ -68,8 +74,7 @@ public class PauseTests : GameTest
         Assert.Equal(0, Game.UIManager.CountActivePanels());
         Assert.Equal(new[] { "hover", "click", "click", "click" }, Played());
 
-        Host.Press(KeyCode.Escape);
-        Host.Frame();
+        Pause();
         GameManager old = Game;
         Host.Event("click", "Exit");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
@@ -80,8 +85,7 @@ public class PauseTests : GameTest
     public void NextSongPlaysTheNextSongWrappingFromTheLast()
     {
         Play();
-        Host.Press(KeyCode.Escape);
-        Host.Frame();
+        Pause();
         Host.Event("click", "NextSong");
         Assert.Equal("Storm", AudioManager.Instance.GetCurrentBGMClipName());
         Host.Event("click", "NextSong");
@@ -93,8 +97,7 @@ public class PauseTests : GameTest
     {
         ((GameObject)Resources.Load("Panels/PauseMenu")).GetComponentInChildren<ButtonBehavior>().Set("disabled", true);
         Play();
-        Host.Press(KeyCode.Escape);
-        Host.Frame();
+        Pause();
         Host.Event("hover", "Resume");
         Host.Event("click", "Resume");
         Assert.Equal(GameState.Paused, Game.CurrentGameState);
