@@ -29,9 +29,9 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Clone(original, parent);
 
-        public static T FindObjectOfType<T>() => Host.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() => Host.LiveComponents().OfType<T>().FirstOrDefault();
 
-        public static Object FindFirstObjectByType(Type type) => Host.Live().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+        public static Object FindFirstObjectByType(Type type) => Host.LiveComponents().FirstOrDefault(type.IsInstanceOfType);
 
         public override string ToString() => name;
     }
