@@ -135,10 +135,10 @@ public static class Scenes
             Line("Guide", "You made it to the docks. Use the arrow keys.", true),
             Line("Guide", "Z punches, X shoots.", true),
             Line("Guide", "Clear the pier."),
-            Line("Sign", "Harbor this way."),
             Line("Crate", "A crate full of rope."),
             Line("Crate", "Still rope."),
             Line("Crate", "Rope again."),
+            Line("Sign", "Harbor this way."),
             Line("Guide", "The pier is clear. Well done."),
         });
 
@@ -183,7 +183,7 @@ public static class Scenes
         ground.layer = GroundLayer;
         ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 10);
 
-        TouchPoint("Sign", -5, true, 3).AddComponent<DialogueIndicatorAnim>();
+        TouchPoint("Sign", -5, true, 6).AddComponent<DialogueIndicatorAnim>();
         TouchPoint("Crate", 5, false, 0).AddComponent<DialogueIndicatorBehavior>();
     }
 

@@ -67,7 +67,11 @@ public class AudioManager : MonoBehaviour
     }
 
     public void StopBGM() {
-        _bgmAudioSource[1 - _bgmAudioSourceToggle].Stop();
+        // Stops the playing and the queued source, and clears the clip so Update queues no loop.
+        foreach(AudioSource abgm in _bgmAudioSource) {
+            abgm.Stop();
+        }
+        _bgmCurrentClip = null;
     }
 
     public void PlayBGM(string clipName) {

@@ -98,13 +98,16 @@ public class DialogueDirector : MonoBehaviour
         GameManager.Instance.SetGameState(GameState.Dialogue);
         isDialogueActive = true;
         isDialogueDone = false;
+        // Shows the entry under the cursor; past the end of the list (an empty list, or a chain
+        // that ended on the last entry) activeDialogue stays as it is.
+        if (dialogueIndex < dialogues.Count)
+            activeDialogue = dialogues[dialogueIndex];
         GameManager.Instance.UIManager.ShowDialogue(activeDialogue.Headshot, activeDialogue.Title, activeDialogue.Content);
 
         // loop through all the established dialogues
         if (dialogueIndex + 1 >= dialogues.Count)
         {
-            // Wraps the cursor, e.g. with 3 dialogues it goes 0, 1, 2, 0; activeDialogue itself is
-            // not moved here.
+            // Wraps the cursor, e.g. with 3 dialogues it goes 0, 1, 2, 0.
             dialogueIndex = 0;
         } else {
             dialogueIndex++;
@@ -123,6 +126,7 @@ public class DialogueDirector : MonoBehaviour
         isDialogueActive = true;
         isDialogueDone = false;
         // index is not range-checked and must lie within dialogues.
+        activeDialogue = dialogues[index];
         GameManager.Instance.UIManager.ShowDialogue(dialogues[index].Headshot, dialogues[index].Title, dialogues[index].Content);
     }
 
@@ -137,6 +141,7 @@ public class DialogueDirector : MonoBehaviour
         GameManager.Instance.SetGameState(GameState.Dialogue);
         isDialogueActive = true;
         isDialogueDone = false;
+        activeDialogue = new DialogueElement { Headshot = image, Title = name, Content = content };
         GameManager.Instance.UIManager.ShowDialogue(image, name, content);
     }
 

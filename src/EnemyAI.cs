@@ -85,9 +85,9 @@ public class EnemyAI : MonoBehaviour
 
     public void TakeHit(int damage) {
         currentHealth -= damage;
-        // Health never goes below zero; Update starts the death sequence once it reads exactly
-        // zero.
-        if (currentHealth < 0) {
+        // Health never goes below zero, and reaching it fades the bar out; Update starts the death
+        // sequence once it reads exactly zero.
+        if (currentHealth <= 0) {
             currentHealth = 0;
             healthBarCanvas.DOFade(0, 0.2f);
         }

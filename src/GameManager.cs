@@ -46,6 +46,7 @@ public class GameManager : MonoBehaviour
     GameState? PrepauseGameState;
     public bool onLevelEnd;
     bool isReturning;
+    bool isTeleporting;
     void Start()
     {
         CurrentGameState = GameState.Gameplay;
@@ -96,9 +97,10 @@ public class GameManager : MonoBehaviour
         if (Player == null) return;
  
         // Falling below y = -5 counts as out of the level; the player is put back at (0, 1, ZLock)
-        // under a half-second fade.
-        if(Player.position.y < -5)
+        // under a half-second fade, one teleport at a time.
+        if(Player.position.y < -5 && !isTeleporting)
         {
+            isTeleporting = true;
             StartCoroutine(TeleportPlayerToSpawn());
         }
     }
@@ -113,6 +115,7 @@ public class GameManager : MonoBehaviour
         Player.position = new Vector3(0,1, ZLock);
 
         UIManager.SceneFadeOut();
+        isTeleporting = false;
     }
 
     public void SetGameState(GameState state)

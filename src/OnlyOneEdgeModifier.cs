@@ -63,6 +63,7 @@ public class OnlyOneEdgeModifier : ProceduralImageModifier
         set
         {
             side = value;
+            _Graphic.SetVerticesDirty();
         }
     }
 

@@ -75,6 +75,12 @@ public class UIManager : MonoBehaviour
         // While a transition is flagged, open and close requests are dropped, not queued.
         if (isUITransitioning) return;
 
+        // The overlay underneath is hidden but stays on the list, so CloseOverlay can show it again.
+        if (activeOverlays.Count > 0)
+        {
+            activeOverlays[activeOverlays.Count - 1].GetComponent<IUserInterfacable>().CloseUI();
+        }
+
         GameObject panelGO = Instantiate(Resources.Load(overlay) as GameObject, overlayCanvas.transform);
         activeOverlays.Add(panelGO);
         panelGO.GetComponent<IUserInterfacable>().ShowUI();

@@ -72,11 +72,29 @@ public class DialogueTests : GameTest
         Play();
         FieldInfo cursor = typeof(DialogueDirector).GetField("dialogueIndex", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Equal(3, cursor.GetValue(Game.DialogueDirector));
-        for (int shown = 0; shown < 5; shown++)
+        var shown = new System.Collections.Generic.List<string>();
+        for (int line = 0; line < 5; line++)
         {
             Game.DialogueDirector.ActivateDialogue();
+            Host.Wait(2);
+            shown.Add(Text);
             ReadDialogue();
         }
+        Assert.Equal(new[] { "A crate full of rope.", "Still rope.", "Rope again.", "Harbor this way.", "The pier is clear. Well done." }, shown);
         Assert.Equal(0, cursor.GetValue(Game.DialogueDirector));
+    }
+
+    [Fact]
+    public void ASpecificDialogueBeforeTheIntroClosesOnContinue()
+    {
+        Host.Press(KeyCode.Space);
+        Game.Player.position = new Vector3(-5, 1, 4);
+        Host.Frame();
+        Host.Press(KeyCode.E);
+        Host.Wait(1.5f);
+        Assert.Equal("Harbor this way.", Text);
+        Host.Press(KeyCode.Return);
+        Host.Frame();
+        Assert.Equal(GameState.Gameplay, Game.CurrentGameState);
     }
 }

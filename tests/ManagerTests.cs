@@ -45,7 +45,9 @@ public class ManagerTests : GameTest
         Assert.Equal(20, first.scheduledTime, 1);
 
         AudioManager.Instance.StopBGM();
-        Assert.False(first.isPlaying);
+        Assert.False(first.isPlaying || second.isPlaying);
+        Host.Wait(11);
+        Assert.False(first.isPlaying || second.isPlaying);
         AudioManager.Instance.PlayBGM("Storm");
         Assert.Equal("Storm", AudioManager.Instance.GetCurrentBGMClipName());
     }

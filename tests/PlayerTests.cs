@@ -42,8 +42,11 @@ public class PlayerTests : GameTest
     {
         Play();
         Game.Player.position = new Vector3(0, -6, 4);
-        Host.Wait(1);
+        Host.Wait(0.6f);
         Assert.Equal(new Vector3(0, 1, 4), Game.Player.position);
+        // One teleport: walking away at once is not pulled back.
+        Host.Hold(1, 0.6f);
+        Assert.True(Game.Player.position.x > 1);
     }
 
     [Fact]
