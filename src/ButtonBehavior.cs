@@ -76,12 +76,12 @@ public class ButtonBehavior : MonoBehaviour, IPointerEnterHandler, ISelectHandle
             case ButtonFuncs.Pause_NextSong:
                 // Counts 0 to 4 and wraps to 0, the same range as the five bgm entries; starting
                 // at 4 means the first press gives 0.
-                i++;
-                if (i >= 5)
+                songIndex++;
+                if (songIndex >= bgm.Length)
                 {
-                    i = 0;
+                    songIndex = 0;
                 }
-                AudioManager.Instance.PlayOverrideBGM(bgm[i]);
+                AudioManager.Instance.PlayOverrideBGM(bgm[songIndex]);
                 break;
             default:
                 break;
@@ -89,7 +89,7 @@ public class ButtonBehavior : MonoBehaviour, IPointerEnterHandler, ISelectHandle
     }
 
     string[] bgm = { "Storm", "Faith", "Desolation", "Forgotten_Future", "Daily_Life" };
-    int i = 4;
+    int songIndex = 4;
 
     public void OnSelect(BaseEventData eventData)
     {
