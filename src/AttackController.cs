@@ -26,7 +26,7 @@ public class AttackController : MonoBehaviour
             return;
         }
 
-        if(collision.gameObject.CompareTag("Player"))
+        if(collision.gameObject.CompareTag(GlobalConfig.Tag.Player))
         {
             AudioManager.Instance.PlaySFX(GlobalConfig.SFX.player_hit);
             GameManager.Instance.Player.GetComponent<Animator>().SetTrigger("hit");
