@@ -32,7 +32,6 @@ public class UniformModifier : ProceduralImageModifier
     public override Vector4 CalculateRadius(Rect imageRect)
     {
         // The same radius on all four corners; the rect size is never consulted.
-        float r = radius;
-        return new Vector4(r, r, r, r);
+        return new Vector4(radius, radius, radius, radius);
     }
 }
